@@ -1,6 +1,6 @@
 namespace Unicorn
 {
-#if WINDOWS || XBOX
+#if WINDOWS || XBOX || LINUX
     static class Program
     {
         /// <summary>

@@ -18,7 +18,7 @@ namespace Unicorn.Engine
         /// </summary>
         public static Texture2D CreateLineTexture(GraphicsDevice graphicsDevice, int lineThickness, Color color)
         {
-            Texture2D lineTexture = new Texture2D(graphicsDevice, 2, lineThickness + 2, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D lineTexture = new Texture2D(graphicsDevice, 2, lineThickness + 2, false, SurfaceFormat.Color);
 
             // Two pixels per row. For example, thickness 4 gives a 2x6 texture with 12 pixels, and
             // pixels 2 to 9 get the colour.
@@ -37,8 +37,8 @@ namespace Unicorn.Engine
             // TransparentWhite
             // TransparentWhite
 
-            data[0] = Color.TransparentWhite;
-            data[1] = Color.TransparentWhite;
+            data[0] = Color.Transparent;
+            data[1] = Color.Transparent;
 
             for (int i = 2; i < pixelCount; i++)
             {
@@ -46,8 +46,8 @@ namespace Unicorn.Engine
             }
 
             // Overwrites the last row, which the loop filled with colour.
-            data[pixelCount - 2] = Color.TransparentWhite;
-            data[pixelCount - 1] = Color.TransparentWhite;
+            data[pixelCount - 2] = Color.Transparent;
+            data[pixelCount - 1] = Color.Transparent;
 
             lineTexture.SetData<Color>(data);
 

@@ -12,7 +12,6 @@ using Unicorn.Game;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Controllers;
 
 namespace Unicorn.Engine
 {
@@ -415,7 +414,7 @@ namespace Unicorn.Engine
           /// </summary>
           public static FileStream OpenTitleFile(string filename, FileMode mode, FileAccess access)
         {
-            string fullpath = Path.Combine(StorageContainer.TitleLocation, filename);
+            string fullpath = Path.Combine(StorageContainer.TitleLocation, filename.Replace('\\', Path.DirectorySeparatorChar));
             try
             {
                 return File.Open(fullpath, mode, access);

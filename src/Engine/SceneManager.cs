@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Controllers;
 
 namespace Unicorn.Engine
 {
@@ -125,7 +124,7 @@ namespace Unicorn.Engine
                 case 2:
                     // The world batch uses the camera matrix while the background and overlay
                     // batches draw in screen space.
-                    Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Camera.ViewTransformationMatrix());
+                    Batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, Camera.ViewTransformationMatrix());
                     BGBatch.Begin();
                     Overlay.Begin();
                     // Pass 0 draws background and rear layers before the player, pass 1 draws the

@@ -38,6 +38,8 @@ namespace Unicorn.Game
        private Geom HookedGeom;
        private Vector2 HookedPosition;
 
+       public enum RopeState { NotSpawned = 0, Attached = 2 }
+
        /// <summary>
        /// Static so other code can read it: 0 idle, 1 flying, 2 attached.
        /// </summary>

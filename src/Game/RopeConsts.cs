@@ -1,4 +1,3 @@
-using FarseerGames.FarseerPhysics.Dynamics.Springs;
 
 namespace Unicorn.Game 
 {
