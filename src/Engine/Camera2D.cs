@@ -4,11 +4,11 @@ namespace Unicorn.Engine
 {
     /// <summary>
     /// Camera over the world: Position is the world point at the centre of the 1280 by 720
-    /// screen.
+    /// screen. It starts on the map's top-left screen, where the player's scrolling clamps it.
     /// </summary>
     class Camera2D
     {
-        public Vector2 Position;
+        public Vector2 Position = new Vector2(Resolution.Width / 2, Resolution.Height / 2);
 
         /// <summary>
         /// The part of the world the screen shows.
