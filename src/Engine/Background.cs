@@ -199,11 +199,14 @@ namespace Unicorn.Engine
             BG = content.Load<Texture2D>("levels\\mountain\\RainbowRiver_BG");
             Camera = camera;
             CMap = map;
+            Fall = new Waterfall();
+            Fall.Initialize(new Vector2(760, 1000), content, camera, map);
         }
         public override void Draw(SpriteBatch batch, SpriteBatch batch2)
         {
             batch.Draw(BG, Offset, Color.White);
             batch.Draw(BG, Offset + new Vector2(BG.Width, 0), Color.White);
+            Fall.Draw(batch);
         }
         public override void Update()
         {
@@ -217,6 +220,7 @@ namespace Unicorn.Engine
             // bottom.
             if (Offset.Y < -1340)
                 Offset.Y = -1340;
+            Fall.Update();
         }
     }
 }

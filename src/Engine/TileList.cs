@@ -30,8 +30,8 @@ namespace Unicorn.Engine
             List[7] = new SpecialTile((int)MapEntity.Type.UnicornRemovalZone, new int[]{37});
             List[8] = new SpecialTile((int)MapEntity.Type.UnicornUseZone, new int[] { 31 });
             // RopeLimit tiles produce a RopeSpeed entity.
-            List[9] = new SpecialTile((int)MapEntity.Type.RopeLimit, new int[] { 1, 2, 3, 4, 29, 35, 38, 42 });
-            List[10] = new SpecialTile((int)MapEntity.Type.SpikesUp, new int[] { 18 });
+            List[9] = new SpecialTile((int)MapEntity.Type.RopeLimit, new int[] { 18 });
+            List[10] = new SpecialTile((int)MapEntity.Type.SpikesUp, new int[] { 1, 2, 3, 4, 29, 35, 38, 42 });
             List[11] = new SpecialTile((int)MapEntity.Type.Icy, new int[] { 21, 44 });
             List[12] = new SpecialTile((int)MapEntity.Type.Bounce, new int[] { 16 });
             List[13] = new SpecialTile((int)MapEntity.Type.TimePowerUp, new int[] { 19 });

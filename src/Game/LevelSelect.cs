@@ -125,8 +125,8 @@ namespace Unicorn.Game
                 else
                 {
                     // Other worlds open once level 5 of the previous world is done, e.g. world 1
-                    // checks index 4.
-                    if (world == 0 || Data.Level[(world * 6) - 2])
+                    // checks index 5.
+                    if (world == 0 || Data.Level[(world * 6) - 1])
                         return true;
                 }
 
