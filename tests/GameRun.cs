@@ -36,12 +36,12 @@ namespace Unicorn.Tests
         /// Runs the named static script of a test class in a new game. The game, MonoGame and
         /// this assembly are loaded afresh for it, so every static starts as in a new process.
         /// </summary>
-        public static void Play(Type tests, string script)
+        public static void Play(Type tests, string script, bool quits = false)
         {
             Assembly copy = new FreshContext().LoadFromAssemblyPath(typeof(GameRun).Assembly.Location);
             try
             {
-                copy.GetType(typeof(GameRun).FullName).GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { tests.FullName, script });
+                copy.GetType(typeof(GameRun).FullName).GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { tests.FullName, script, quits });
             }
             catch (TargetInvocationException e)
             {
@@ -49,7 +49,7 @@ namespace Unicorn.Tests
             }
         }
 
-        static void Run(string tests, string script)
+        static void Run(string tests, string script, bool quits)
         {
             MethodInfo method = typeof(GameRun).Assembly.GetType(tests).GetMethod(script, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             using (Game1 game = new Game1())
@@ -59,7 +59,7 @@ namespace Unicorn.Tests
                 game.Run();
                 if (run.Failure != null)
                     ExceptionDispatchInfo.Capture(run.Failure).Throw();
-                Assert.True(run.Finished, "the game stopped before its script ended");
+                Assert.True(run.Finished != quits, quits ? "the game ran to the script's end" : "the game stopped before its script ended");
             }
         }
 
