@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,7 @@ namespace Unicorn.Tests
     class GameRun : GameComponent
     {
         const int Limit = 6000;
+        public static Game1 Current;
         IEnumerator Script;
         object Waiting;
         int Frames;
@@ -54,6 +56,7 @@ namespace Unicorn.Tests
             MethodInfo method = typeof(GameRun).Assembly.GetType(tests).GetMethod(script, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             using (Game1 game = new Game1())
             {
+                Current = game;
                 GameRun run = new GameRun(game, ((IEnumerable)method.Invoke(null, null)).GetEnumerator());
                 game.Components.Add(run);
                 game.Run();
@@ -101,16 +104,42 @@ namespace Unicorn.Tests
         }
 
         /// <summary>
-        /// Holds a key down on the X display the game's window is on, as a player's keyboard does.
+        /// Holds a key down on the X display the game's window is on, as a player's keyboard
+        /// does, until the game sees it.
         /// </summary>
-        public static void KeyDown(string key)
+        public static IEnumerable KeyDown(Keys key)
         {
-            Xdotool("keydown " + key);
+            Xdotool("keydown " + XName(key));
+            yield return Until(() => Keyboard.GetState().IsKeyDown(key));
         }
 
-        public static void KeyUp(string key)
+        public static IEnumerable KeyUp(Keys key)
         {
-            Xdotool("keyup " + key);
+            Xdotool("keyup " + XName(key));
+            yield return Until(() => Keyboard.GetState().IsKeyUp(key));
+        }
+
+        /// <summary>
+        /// Presses and releases a key, holding it for a few updates.
+        /// </summary>
+        public static IEnumerable Press(Keys key)
+        {
+            foreach (object wait in KeyDown(key))
+                yield return wait;
+            yield return 3;
+            foreach (object wait in KeyUp(key))
+                yield return wait;
+            yield return 3;
+        }
+
+        static string XName(Keys key)
+        {
+            return key >= Keys.A && key <= Keys.Z ? key.ToString().ToLower() : key.ToString();
+        }
+
+        public static Func<bool> Until(Func<bool> condition)
+        {
+            return condition;
         }
 
         static void Xdotool(string arguments)
