@@ -82,7 +82,7 @@ namespace Unicorn.Tests
             try
             {
                 if (++Frames > Limit)
-                    throw new TimeoutException("the script waited more than " + Limit + " updates");
+                    throw new TimeoutException("the script waited more than " + Limit + " updates, at " + Script.Current);
                 if (Waiting is int && (int)Waiting > 1)
                     Waiting = (int)Waiting - 1;
                 else if (!(Waiting is Func<bool>) || ((Func<bool>)Waiting)())
@@ -134,6 +134,8 @@ namespace Unicorn.Tests
 
         static string XName(Keys key)
         {
+            if (key == Keys.Enter)
+                return "Return";
             return key >= Keys.A && key <= Keys.Z ? key.ToString().ToLower() : key.ToString();
         }
 
