@@ -73,6 +73,63 @@ namespace Unicorn.Tests
         }
 
         [Fact]
+        public void TheRopeIsThrownShortenedLengthenedAndLetGo()
+        {
+            Play(typeof(PlayTests), nameof(Grapple));
+        }
+
+        static IEnumerable Grapple()
+        {
+            SceneManager.LoadLevel(1, 1);
+            yield return 5;
+            Girl.Body.Position = new Vector2(420, 604);
+            // The rope is ready 120 updates after she appears.
+            yield return 130;
+            foreach (object w in KeyDown(Keys.Up)) yield return w;
+            foreach (object w in Press(Keys.S)) yield return w;
+            foreach (object w in KeyUp(Keys.Up)) yield return w;
+            yield return Until(() => Rope.State == 2);
+            // pos is the first segment still in use: R retracts segments, E gives them back.
+            int retracted = (int)Field(Girl.Rope, "pos");
+            foreach (Keys key in new[] { Keys.R, Keys.E })
+            {
+                foreach (object w in KeyDown(key)) yield return w;
+                yield return 25;
+                foreach (object w in KeyUp(key)) yield return w;
+                Assert.Equal(key == Keys.R, (int)Field(Girl.Rope, "pos") > retracted);
+                retracted = (int)Field(Girl.Rope, "pos");
+            }
+            foreach (object w in Press(Keys.A)) yield return w;
+            Assert.Equal(0, Rope.State);
+        }
+
+        [Fact]
+        public void WallsSlimeAndSpikesEndTheRope()
+        {
+            Play(typeof(PlayTests), nameof(RopeEnds));
+        }
+
+        static IEnumerable RopeEnds()
+        {
+            // A wall strip (level 3-1) and slime (level 3-2) hang under the block at column 6.
+            foreach (int level in new[] { 1, 2 })
+            {
+                SceneManager.LoadLevel(3, level);
+                yield return 5;
+                Girl.Rope.Launch(new Vector2(6 * 64 + 42, 604), new Vector2(0, -1));
+                yield return Until(() => Rope.State != 1);
+                Assert.Equal(0, Rope.State);
+                Assert.True(Rope.HookBody.Position.Y > 240);
+            }
+            // The up spikes at column 8 of level 1-2.
+            SceneManager.LoadLevel(1, 2);
+            yield return 5;
+            Girl.Rope.Launch(new Vector2(8 * 64 + 52, 600), new Vector2(0, -1));
+            yield return 1;
+            Assert.Equal(0, Rope.State);
+        }
+
+        [Fact]
         public void TheUnicornWalksAlongTheAimChangesSpeedHaltsAndHoldsTheHook()
         {
             Play(typeof(PlayTests), nameof(Ride));
