@@ -324,7 +324,8 @@ namespace Unicorn.Tests
             SceneManager.LoadLevel(2, 1);
             SceneManager.LoadLevel(2, 2);
             Assert.Equal("Mountain", SceneManager.CurrentSong);
-            Assert.Equal(playing + 1, cues.Count);
+            // The world's song took the title's place: one cue plays, not both.
+            Assert.Equal(playing, cues.Count);
         }
     }
 }

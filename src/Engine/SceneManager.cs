@@ -42,6 +42,7 @@ namespace Unicorn.Engine
         public static SoundBank msoundBank;
         public static WaveBank mwaveBank;
         public static string CurrentSong;
+        public static Cue CurrentCue;
 
         public static GraphicsDevice Device;
 
@@ -50,13 +51,16 @@ namespace Unicorn.Engine
 
         /// <summary>
         /// Only starts a cue when the name differs, so reloading a level of the same world keeps
-        /// the song playing instead of stacking a second copy.
+        /// the song playing instead of stacking a second copy; a new song stops the one before.
         /// </summary>
         public static void PlaySong(String Name)
         {
             if (Name != CurrentSong)
             {
-                msoundBank.PlayCue(Name);
+                if (CurrentCue != null)
+                    CurrentCue.Stop(AudioStopOptions.Immediate);
+                CurrentCue = msoundBank.GetCue(Name);
+                CurrentCue.Play();
                 CurrentSong = Name;
             }
         }
