@@ -99,14 +99,19 @@ namespace Unicorn.Tests
         static IEnumerable JointBreaks()
         {
             SceneManager.LoadLevel(1, 1);
-            foreach (object wait in AttachUnder(420))
-                yield return wait;
-            yield return 50;
-            Assert.False(Rope.RopeJoint[5].IsDisposed);
-            Rope.RopeBody[6].Position += new Vector2(60, 0);
-            yield return 1;
-            Assert.True(Rope.RopeJoint[5].IsDisposed);
-            Assert.True(Rope.Cut);
+            // A joint along the rope, then joint 0, the head's while the rope is at full length.
+            foreach (int segment in new[] { 6, 1 })
+            {
+                foreach (object wait in AttachUnder(420))
+                    yield return wait;
+                yield return 50;
+                Assert.False(Rope.RopeJoint[segment - 1].IsDisposed);
+                Rope.RopeBody[segment].Position += new Vector2(60, 0);
+                yield return 1;
+                Assert.True(Rope.RopeJoint[segment - 1].IsDisposed);
+                Assert.True(Rope.Cut);
+                yield return (System.Func<bool>)(() => Rope.State == 0);
+            }
         }
 
         [Fact]

@@ -267,11 +267,27 @@ namespace Unicorn.Tests
             yield return 60;
             Assert.InRange(Girl.Body.Position.X - platform.Position.X, -3, 3);
             Assert.InRange(platform.Position.Y - Girl.Body.Position.Y, 20, 23);
-            // Level 2-3: the falling platform at column 7 falls once she has stood on it.
+            // A hook caught on it moves with it.
+            Girl.Body.Position = new Vector2(platform.Position.X, 604);
+            Girl.Rope.Launch(Girl.Body.Position, new Vector2(0, -1));
+            yield return Until(() => Rope.State != 1);
+            Assert.Equal(2, Rope.State);
+            Vector2 hold = Rope.HookBody.Position - platform.Position;
+            yield return 60;
+            Assert.InRange(Vector2.Distance(hold, Rope.HookBody.Position - platform.Position), 0f, 1f);
+            // Level 2-3: the falling platform at column 7 rests again when the rope pulls her off
+            // it in time, and falls once she has stood on it long enough.
             SceneManager.LoadLevel(2, 3);
             yield return 5;
             Body falling = ((FallingPlatform)Map.Entities.Find(e => e is FallingPlatform)).GetBody;
             float y = falling.Position.Y;
+            Girl.Body.Position = falling.Position - new Vector2(0, 5 + 16 + 2);
+            yield return 5;
+            Girl.Rope.Launch(Girl.Body.Position, new Vector2(0, -1));
+            yield return Until(() => Rope.State == 2);
+            yield return 100;
+            Assert.Equal(y, falling.Position.Y);
+            Girl.Rope.End(1);
             Girl.Body.Position = falling.Position - new Vector2(0, 5 + 16 + 2);
             yield return 150;
             Assert.True(falling.Position.Y > y + 40);

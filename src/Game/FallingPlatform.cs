@@ -96,9 +96,9 @@ namespace Unicorn.Game
                 } 
             }
 
-            // A hook held by an attached rope keeps the platform counted as touched even when the
-            // player leaves.
-            if (Rope.State != (int)Rope.RopeState.Attached && !HookAttach)
+            // A hook attached to this platform keeps it counted as touched even when the player
+            // leaves.
+            if (Rope.State != (int)Rope.RopeState.Attached || !HookAttach)
             {
                 Attached = false;
             }

@@ -77,8 +77,8 @@ namespace Unicorn.Game
        public static bool Powerup = false;
 
        /// <summary>
-       /// Set when a live joint past pos has broken. Update then releases the rope 100 updates
-       /// later.
+       /// Set when a live joint, the head's or one past it, has broken. Update then releases the
+       /// rope 100 updates later.
        /// </summary>
        public static bool Cut = false;
        public static int CutTimer = 0;
@@ -298,15 +298,15 @@ namespace Unicorn.Game
                 default:
                     break;
             }
-            // Only joints past pos count. Retracted joints are skipped, so a break in them does
-            // not mark the rope as cut.
+            // Only the head's joint (pos - 1) and the joints past it count. Retracted joints are
+            // skipped, so a break in them does not mark the rope as cut.
             if (State == 2 && RopeJoint != null)
             {
-                for (int i = 1; i < RopeJoint.Length; i++)
+                for (int i = 0; i < RopeJoint.Length; i++)
                 {
                     if (RopeJoint[i] != null)
                     {
-                        if (i > pos)
+                        if (i >= pos - 1)
                         {
                             if (RopeJoint[i].IsDisposed)
                             {
@@ -370,17 +370,16 @@ namespace Unicorn.Game
         public void UpdateAttached()
         {
             
-            // Moves the whole rope by the hooked geom's displacement divided by 1.3, so a shift of
-            // 13 moves it 10. HookedPosition still takes the full new position, so the shortfall
-            // is never made up.
+            // Moves the whole rope by the hooked geom's displacement, so the hook stays where it
+            // caught the geom.
             if (HookedGeom.Position != HookedPosition)
             {
                 Vector2 diff = new Vector2(HookedGeom.Position.X - HookedPosition.X,HookedGeom.Position.Y - HookedPosition.Y);
-                HookBody.Position += diff / 1.3f;
-                Girl.Body.Position += diff / 1.3f;
+                HookBody.Position += diff;
+                Girl.Body.Position += diff;
                 for (int i = 0; i < Length; i++)
                 {
-                    RopeBody[i].Position += diff / 1.3f;
+                    RopeBody[i].Position += diff;
                 }
                 
                 HookedPosition = HookedGeom.Position;
@@ -404,10 +403,12 @@ namespace Unicorn.Game
         {
             if (RopeJoint != null)
             {
-                // Re-enables every retracted segment, down to pos 1.
+                // Re-enables every retracted segment, down to pos 1, and gives the joints made
+                // unbreakable by Shrink their normal breakpoint again.
                 while (pos > 1)
                 {
                     RopeJoint[pos - 1].Body1 = RopeBody[pos - 1];
+                    RopeJoint[pos - 2].Breakpoint = BreakPoint;
                     RopeBody[pos - 1].Position = RopeBody[pos].Position;
                     RopeBody[pos - 1].Enabled = true;
                     pos--;
@@ -421,10 +422,11 @@ namespace Unicorn.Game
         {
             if (RopeJoint != null && pos > 1)
             {
-                // Reconnects the joint to the segment being restored and gives it a normal
+                // Reconnects the joint to the segment being restored, and gives the joint before
+                // it, which Shrink made unbreakable and which now holds the head, a normal
                 // breakpoint again.
                 RopeJoint[pos - 1].Body1 = RopeBody[pos - 1];
-                RopeJoint[pos - 1].Breakpoint = BreakPoint;
+                RopeJoint[pos - 2].Breakpoint = BreakPoint;
                 RopeBody[pos - 1].Position = RopeBody[pos].Position;
                 RopeBody[pos - 1].Enabled = true;
                 pos--;
