@@ -136,6 +136,8 @@ namespace Unicorn.Tests
         {
             if (key == Keys.Enter)
                 return "Return";
+            if (key == Keys.LeftShift)
+                return "Shift_L";
             return key >= Keys.A && key <= Keys.Z ? key.ToString().ToLower() : key.ToString();
         }
 
@@ -144,7 +146,7 @@ namespace Unicorn.Tests
             return condition;
         }
 
-        static void Xdotool(string arguments)
+        public static void Xdotool(string arguments)
         {
             using (Process process = Process.Start("xdotool", arguments))
             {

@@ -115,7 +115,28 @@ namespace Unicorn.Tests
             Assert.True(File.GetLastWriteTimeUtc(tiles) > DateTime.UtcNow.AddMinutes(-1));
             Assert.NotEqual(saved, File.ReadAllText(tiles));
             Assert.True(File.GetLastWriteTimeUtc(Path.ChangeExtension(tiles, ".umdat")) > DateTime.UtcNow.AddMinutes(-1));
+            // Left Shift and F2 pick slot 2: Z then writes the open level as level 1-2.
+            string[] second = { tiles.Replace("1-1.um", "1-2.um"), tiles.Replace("1-1.um", "1-2.umdat") };
+            string[] kept = Array.ConvertAll(second, File.ReadAllText);
+            foreach (object w in KeyDown(Keys.LeftShift)) yield return w;
+            foreach (object w in Press(Keys.F2)) yield return w;
+            foreach (object w in KeyUp(Keys.LeftShift)) yield return w;
+            foreach (object w in Press(Keys.Z)) yield return w;
+            string written = File.ReadAllText(second[0]);
+            for (int i = 0; i < 2; i++)
+                File.WriteAllText(second[i], kept[i]);
+            Assert.Equal(File.ReadAllText(tiles), written);
             File.WriteAllText(tiles, saved);
+            // The wheel scrolls the hidden palette too, but no further than its last row.
+            object editor = Field(Field(Current, "Scene"), "editor");
+            for (int i = 0; i < 45; i++)
+            {
+                int wheel = Mouse.GetState().ScrollWheelValue;
+                Xdotool("click 5");
+                yield return Until(() => Mouse.GetState().ScrollWheelValue != wheel);
+                yield return 1;
+            }
+            Assert.Equal(43, (int)Field(editor, "PaletteOffset"));
         }
 
         [Fact]

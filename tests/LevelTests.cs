@@ -62,7 +62,7 @@ namespace Unicorn.Tests
             Map.TileMap[3, 3, 9] = 17;
             MapData data = Map.Data;
             Map.World = Map.Level = 9;
-            SceneManager.CurrentMap.Save();
+            SceneManager.CurrentMap.Save(9);
             SceneManager.CurrentMap.Load(9, 9);
             yield return 1;
             File.Delete(Path.Combine(AppContext.BaseDirectory, "Levels", "9-9.um"));

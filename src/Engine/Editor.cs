@@ -23,7 +23,7 @@ namespace Unicorn.Engine
         int TileChoice = 1;
         bool TilePalette = false;
         int PaletteOffset = 0;
-        int SaveSlot = 1;
+        public static int SaveSlot = 1;
         int CurrentLayer = (int)DrawLayer.ForegroundTerrain;
         int PreviousWheel;
        public static  bool Active = false;
@@ -49,8 +49,8 @@ namespace Unicorn.Engine
 
                 if (TilePalette)
                 {
-                    // Clamps the scroll offset here, before drawing, rather than when scrolling.
-                    // The highest offset, 43, shows a first tile key of 129.
+                    // Scrolling keeps the offset between 0 and 43, the highest, which shows a
+                    // first tile key of 129.
                     if (PaletteOffset > 43)
                     {
                         PaletteOffset = 43;
@@ -82,7 +82,7 @@ namespace Unicorn.Engine
                             {
                                 Map.TileSet3.DrawTile(batch, new Vector2(1027 + Xcount * 84, Ycount * 80), TileKey);
                             }
-                            if (TileKey == TileChoice)
+                            if (TileKey == TileChoice + (PaletteOffset * 3))
                             {
                                 batch.Draw(Indicator, new Vector2(1027 + Xcount * 84, Ycount * 80), Color.White);
 
@@ -160,12 +160,13 @@ namespace Unicorn.Engine
                     }
                 }
                 // The wheel is compared with the last frame. Scrolling down adds one row and
-                // scrolling up removes one, one step per frame no matter how far the wheel moved.
-                if (PreviousWheel - Mouse.GetState().ScrollWheelValue > 0)
+                // scrolling up removes one, one step per frame no matter how far the wheel moved,
+                // and never past offsets 0 and 43, shown or not.
+                if (PreviousWheel - Mouse.GetState().ScrollWheelValue > 0 && PaletteOffset < 43)
                 {
                     PaletteOffset++;
                 }
-                if (PreviousWheel - Mouse.GetState().ScrollWheelValue < 0)
+                if (PreviousWheel - Mouse.GetState().ScrollWheelValue < 0 && PaletteOffset > 0)
                 {
                     PaletteOffset--;
                 }
@@ -208,11 +209,11 @@ namespace Unicorn.Engine
                     }
 
                 }
-                // Fires every frame Z is held, so holding it saves many times.
+                // Fires every frame Z is held, so holding it saves many times, to the chosen slot.
                 KeyboardState kbstate5 = Keyboard.GetState();
                 if (kbstate5.IsKeyDown(Keys.Z))
                 {
-                    Map.Save();
+                    Map.Save(SaveSlot);
                 }
                 KeyboardState kbstate11 = Keyboard.GetState();
                 if (kbstate11.IsKeyDown(Keys.P))
@@ -241,8 +242,9 @@ namespace Unicorn.Engine
                 }
 
                 KeyboardState kbstate6 = Keyboard.GetState();
-                // With Left Shift held, F1 to F10 pick save slots 1 to 10. Without it, F1, F2 and
-                // F3 pick the layer.
+                // With Left Shift held, F1 to F10 pick save slots 1 to 10, the level number Z saves
+                // to in this world; loading a level sets its own. Without it, F1, F2 and F3 pick the
+                // layer.
                 if (kbstate6.IsKeyDown(Keys.F1))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))

@@ -178,16 +178,16 @@ namespace Unicorn.Engine
                     y = 0; 
                 if (tu2 < 0)   
                     tu2 = 0;
-                for (i = x2; i > tu; i--)
+                for (i = x2; i >= tu; i--)
                 {
-                    for (j = y; j > tu2; j--)
+                    for (j = y; j >= tu2; j--)
                     {
                         //Position of tile
                         P = new Vector2((i * TileW2), (j * TileH2));
                         //Rectangle of the tile
                         new RectangleF(P.X, P.Y, TileW, TileH);
                         //Make sure tile is still on screen
-                        if (i < Data.Width & j < Data.Height && i > 0 && j > 0)
+                        if (i < Data.Width & j < Data.Height && i >= 0 && j >= 0)
                         {
                             //Draw the tile
                             if (L == 2)
@@ -266,6 +266,7 @@ namespace Unicorn.Engine
                 int L = 1,bodyCount=0,tx;
                 foreach (Body b in MapBody)
                     b.Dispose();
+                MapBody.Clear();
                 {
 
                     int i, j;
@@ -304,15 +305,16 @@ namespace Unicorn.Engine
             }
             /// <summary>
             /// Writes the tile map as one integer per line in layer, column, row order, then the
-            /// map data as XML; Load reads in the same order.
+            /// map data as XML, as the given level of the current world; Load reads in the same
+            /// order.
             /// </summary>
-            public void Save()
+            public void Save(int level)
             {
                 Stream stream;
                 StreamWriter sw;
                 int i, j, k;
                 XmlSerializer xml;
-                stream = OpenTitleFile("Levels\\" + World + "-" + Level + ".um", FileMode.Create, FileAccess.Write);
+                stream = OpenTitleFile("Levels\\" + World + "-" + level + ".um", FileMode.Create, FileAccess.Write);
                 sw = new StreamWriter(stream);
 
                 for (k = 0; k < Data.Layers; k++)
@@ -329,7 +331,7 @@ namespace Unicorn.Engine
                 sw.Close();
 
 
-                stream = OpenTitleFile("Levels\\" + World + "-" + Level + ".umdat", FileMode.Create, FileAccess.Write);
+                stream = OpenTitleFile("Levels\\" + World + "-" + level + ".umdat", FileMode.Create, FileAccess.Write);
                 xml = new XmlSerializer(typeof(MapData));
                 xml.Serialize(stream, Data);
                 stream.Close();
@@ -340,6 +342,7 @@ namespace Unicorn.Engine
                 
                 World = world;
                 Level = level;
+                Editor.SaveSlot = level;
 
                 if (NoMusic == false)
                 {
