@@ -45,7 +45,7 @@ namespace Unicorn.Game
             {
                 StorageDevice device = Guide.EndShowStorageDeviceSelector(result);
                 // A disconnected or cancelled choice drops the request without saving or loading.
-                if (device.IsConnected)
+                if (device != null && device.IsConnected)
                 {
                     if (SaveMode)
                     {
