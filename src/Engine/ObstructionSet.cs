@@ -21,7 +21,7 @@ namespace Unicorn.Engine
         /// Column of a tile in a sheet three tiles wide, e.g. 7 gives 1. Values below 3, including
         /// negatives, come back unchanged.
         /// </summary>
-        public int GetTileRow(int tile)
+        public int GetTileColumn(int tile)
         {
             while (tile > 2)
             {
@@ -67,7 +67,7 @@ namespace Unicorn.Engine
             {
                 // A shape's Name must be an integer tile index below 100.
                 int i = int.Parse(shapes.Name);
-                int Row = GetTileRow(i);
+                int Column = GetTileColumn(i);
 
                 Obs[i] = new Vertices();
 
@@ -75,10 +75,10 @@ namespace Unicorn.Engine
                 {
                     Vector2 offset = new Vector2(0, 0);
 
-                    if (Row == 1)
+                    if (Column == 1)
                         offset.X += 84;
 
-                    if (Row == 2)
+                    if (Column == 2)
                         offset.X += 168;
 
                     // Makes points relative to the tile's own cell: column × 84 by row × 80. Tile
