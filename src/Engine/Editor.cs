@@ -187,41 +187,34 @@ namespace Unicorn.Engine
                 int speed = 35;
                 if (EditMode == 1)
                 {
-                    KeyboardState kbstate = Keyboard.GetState();
-                    if (kbstate.IsKeyDown(Keys.Up))
+                    if (Keyboard.GetState().IsKeyDown(Keys.Up))
                     {
                         Camera.Position -= (new Vector2(0, 1) * speed);
                     }
-                    KeyboardState kbstate2 = Keyboard.GetState();
-                    if (kbstate2.IsKeyDown(Keys.Down))
+                    if (Keyboard.GetState().IsKeyDown(Keys.Down))
                     {
                         Camera.Position += (new Vector2(0, 1) * speed);
                     }
-                    KeyboardState kbstate3 = Keyboard.GetState();
-                    if (kbstate3.IsKeyDown(Keys.Left))
+                    if (Keyboard.GetState().IsKeyDown(Keys.Left))
                     {
                         Camera.Position -= (new Vector2(1, 0) * speed);
                     }
-                    KeyboardState kbstate4 = Keyboard.GetState();
-                    if (kbstate4.IsKeyDown(Keys.Right))
+                    if (Keyboard.GetState().IsKeyDown(Keys.Right))
                     {
                         Camera.Position += (new Vector2(1, 0) * speed);
                     }
 
                 }
                 // Fires every frame Z is held, so holding it saves many times, to the chosen slot.
-                KeyboardState kbstate5 = Keyboard.GetState();
-                if (kbstate5.IsKeyDown(Keys.Z))
+                if (Keyboard.GetState().IsKeyDown(Keys.Z))
                 {
                     Map.Save(SaveSlot);
                 }
-                KeyboardState kbstate11 = Keyboard.GetState();
-                if (kbstate11.IsKeyDown(Keys.P))
+                if (Keyboard.GetState().IsKeyDown(Keys.P))
                 {
                     Map.ResetObstructions();
                 }
-                KeyboardState kbstate12 = Keyboard.GetState();
-                if (kbstate12.IsKeyDown(Keys.O))
+                if (Keyboard.GetState().IsKeyDown(Keys.O))
                 {
                     foreach (Entity entity in SceneManager.Entities.Entities)
                     {
@@ -231,8 +224,7 @@ namespace Unicorn.Engine
                     EditMode = 1;
                 }
 
-                KeyboardState kbstate13 = Keyboard.GetState();
-                if (kbstate13.IsKeyDown(Keys.I))
+                if (Keyboard.GetState().IsKeyDown(Keys.I))
                 {
                     if (SceneManager.Entities.Entities.Count == 0)
                     {
@@ -241,11 +233,10 @@ namespace Unicorn.Engine
                     }
                 }
 
-                KeyboardState kbstate6 = Keyboard.GetState();
                 // With Left Shift held, F1 to F10 pick save slots 1 to 10, the level number Z saves
                 // to in this world; loading a level sets its own. Without it, F1, F2 and F3 pick the
                 // layer.
-                if (kbstate6.IsKeyDown(Keys.F1))
+                if (Keyboard.GetState().IsKeyDown(Keys.F1))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
@@ -257,8 +248,7 @@ namespace Unicorn.Engine
                         CurrentLayer = (int)DrawLayer.BackgroundParallax;
                     }
                 }
-                KeyboardState kbstate7 = Keyboard.GetState();
-                if (kbstate7.IsKeyDown(Keys.F2))
+                if (Keyboard.GetState().IsKeyDown(Keys.F2))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
@@ -269,8 +259,7 @@ namespace Unicorn.Engine
                         CurrentLayer = (int)DrawLayer.ForegroundTerrain;
                     }
                 }
-                KeyboardState kbstate8 = Keyboard.GetState();
-                if (kbstate8.IsKeyDown(Keys.F3))
+                if (Keyboard.GetState().IsKeyDown(Keys.F3))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
@@ -281,56 +270,49 @@ namespace Unicorn.Engine
                         CurrentLayer = (int)DrawLayer.ForegroundSpikes;
                     }
                 }
-                KeyboardState kbstate9 = Keyboard.GetState();
-                if (kbstate9.IsKeyDown(Keys.F4))
+                if (Keyboard.GetState().IsKeyDown(Keys.F4))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 4;
                     }
                 }
-                KeyboardState kbstate10 = Keyboard.GetState();
-                if (kbstate10.IsKeyDown(Keys.F5))
+                if (Keyboard.GetState().IsKeyDown(Keys.F5))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 5;
                     }
                 }
-                KeyboardState kbstate14 = Keyboard.GetState();
-                if (kbstate14.IsKeyDown(Keys.F6))
+                if (Keyboard.GetState().IsKeyDown(Keys.F6))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 6;
                     }
                 }
-                KeyboardState kbstate15 = Keyboard.GetState();
-                if (kbstate15.IsKeyDown(Keys.F7))
+                if (Keyboard.GetState().IsKeyDown(Keys.F7))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 7;
                     }
                 }
-                KeyboardState kbstate16 = Keyboard.GetState();
-                if (kbstate16.IsKeyDown(Keys.F8))
+                if (Keyboard.GetState().IsKeyDown(Keys.F8))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 8;
                     }
                 }
-                KeyboardState kbstate17 = Keyboard.GetState();
-                if (kbstate17.IsKeyDown(Keys.F9))
+                if (Keyboard.GetState().IsKeyDown(Keys.F9))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
                         SaveSlot = 9;
                     }
                 }
-				KeyboardState kbstate18 = Keyboard.GetState();
-                if (kbstate18.IsKeyDown(Keys.F10))
+                if (Keyboard.GetState().IsKeyDown(Keys.F10))
                 {
                     if (Keyboard.GetState().IsKeyDown(Keys.LeftShift))
                     {
