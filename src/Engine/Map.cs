@@ -51,8 +51,6 @@ namespace Unicorn.Engine
         public static int World = 0, Level = 0,Timer=0;
         public static bool ResetEntities = false,NoMusic=false;
 
-        int ii;
-
         public void Initialize(ContentManager content, Camera2D camera, PhysicsSimulator sim, int layers, int width, int height)
         {
             Data.Layers = layers;
@@ -184,8 +182,6 @@ namespace Unicorn.Engine
                     {
                         //Position of tile
                         P = new Vector2((i * TileW2), (j * TileH2));
-                        //Rectangle of the tile
-                        new RectangleF(P.X, P.Y, TileW, TileH);
                         //Make sure tile is still on screen
                         if (i < Data.Width & j < Data.Height && i >= 0 && j >= 0)
                         {
@@ -263,7 +259,7 @@ namespace Unicorn.Engine
             /// </summary>
             public void ApplyObstructions()
              {
-                int L = 1,bodyCount=0,tx;
+                int L = 1,tx;
                 foreach (Body b in MapBody)
                     b.Dispose();
                 MapBody.Clear();
@@ -286,12 +282,9 @@ namespace Unicorn.Engine
                                 b.IsStatic = true;
                                 Sim.Add(b);
                                 MapBody.Add(b);
-                                bodyCount++;
                             }
                         }
                     }
-
-                ii++;
                 }
             }
             /// <summary>

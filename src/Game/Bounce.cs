@@ -24,8 +24,7 @@ namespace Unicorn.Game
         }
         public int Create(PhysicsSimulator sim, Vector2 Position, int Tile)
         {
-            int input = Tile;
-            switch (input)
+            switch (Tile)
             {
                 case 16:
                     // Only tile 16 makes a body; any other tile leaves Body null, and the lines

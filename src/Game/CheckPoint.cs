@@ -29,8 +29,7 @@ namespace Unicorn.Game
         }
         public int Create(PhysicsSimulator sim, Vector2 Position, int Tile)
         {
-            int input = Tile;
-            switch (input)
+            switch (Tile)
             {
                 case 14:
                     Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);

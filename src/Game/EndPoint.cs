@@ -24,8 +24,7 @@ namespace Unicorn.Game
         }
         public int Create(PhysicsSimulator sim, Vector2 Position, int Tile)
         {
-            int input = Tile;
-            switch (input)
+            switch (Tile)
             {
                 // Only tile 50 makes a body; other tiles leave Body null.
                 case 50:

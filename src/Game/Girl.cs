@@ -17,7 +17,6 @@ namespace Unicorn.Game
         int RopeDelay;
         public static Body Body;
         public static Geom Geom;
-        Geom Geom2;
         Camera2D Camera;
         Vector2 Aim;
         PhysicsSimulator Sim;
@@ -250,9 +249,7 @@ namespace Unicorn.Game
             // is negative.
             if (RopeDelay >= RopeRate && !EPressed)
             {
-                Aim = Vector2.Zero;
-                Vector2 f;
-                Aim = f = GamePad.GetState(PlayerIndex.One).ThumbSticks.Left;
+                Vector2 f = GamePad.GetState(PlayerIndex.One).ThumbSticks.Left;
                 Aim = new Vector2(f.X, -f.Y);
                 if (Aim != Vector2.Zero)
                 {
@@ -359,7 +356,6 @@ namespace Unicorn.Game
             if (Body.Position.Y > Map.Data.Height * 80) Die();
         }
 
-        int tilen;
         public void UpdateJump()
         {
 
@@ -599,7 +595,7 @@ namespace Unicorn.Game
             {
                 if (RopeDelay > RopeRate)
                 {
-                    if (RopeAim && RopeAim && !EPressed)
+                    if (RopeAim && !EPressed)
                     {
                         Body.IgnoreGravity = false;
                         Rope.Launch(Body.Position, Aim);

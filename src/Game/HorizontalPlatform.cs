@@ -39,8 +39,7 @@ namespace Unicorn.Game
             {
                 Image = SceneManager.Content.Load<Texture2D>("levels\\platformz");
             }
-            int input = Tile;
-            switch (input)
+            switch (Tile)
             {
                 case 23:
                     Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);

@@ -22,7 +22,6 @@ namespace Unicorn.Game
         }
         public int Create(PhysicsSimulator sim, Vector2 Position, int Tile)
         {
-            int input = Tile;
             position = Position;
             return Tile;
         }
