@@ -31,9 +31,9 @@ namespace Unicorn.Game
         float SpeedCap = 600;
         bool Shrink;
         bool Extend;
-        int Delay2;
+        int LengthDelay;
 
-        bool EPressed;
+        bool LaunchPressed;
 
         public static bool Jumping;
 
@@ -247,7 +247,7 @@ namespace Unicorn.Game
             // the left stick has priority, and the D-pad or arrow keys are used only when the
             // stick is centred. The Y axis is flipped because stick up is positive while screen up
             // is negative.
-            if (RopeDelay >= RopeRate && !EPressed)
+            if (RopeDelay >= RopeRate && !LaunchPressed)
             {
                 Vector2 f = GamePad.GetState(PlayerIndex.One).ThumbSticks.Left;
                 Aim = new Vector2(f.X, -f.Y);
@@ -257,7 +257,7 @@ namespace Unicorn.Game
                     RStickAim = true;
                 }
             }
-            if (RopeDelay >= RopeRate && !EPressed && !RStickAim)
+            if (RopeDelay >= RopeRate && !LaunchPressed && !RStickAim)
             {
                 Aim = Vector2.Zero;
                 if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Keys.Up) || GamePad.GetState(PlayerIndex.One).DPad.Up == ButtonState.Pressed)
@@ -278,7 +278,7 @@ namespace Unicorn.Game
             // Each Pressed flag latches a button until it is released, so holding a button fires
             // its action only once.
             if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Released && Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyUp(Keys.A)) APressed = false;
-            if (GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Released && Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyUp(Keys.S)) EPressed = false;
+            if (GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Released && Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyUp(Keys.S)) LaunchPressed = false;
             if (GamePad.GetState(PlayerIndex.One).Buttons.RightShoulder == ButtonState.Released && Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyUp(Keys.Q)) UnicornPressed = false;
             if (GamePad.GetState(PlayerIndex.One).Buttons.LeftShoulder == ButtonState.Released && Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyUp(Keys.Enter)) UnicornSpeedPressed = false;
 
@@ -411,12 +411,12 @@ namespace Unicorn.Game
             {
                 if (RopeDelay > RopeRate)
                 {
-                    if (RopeAim && !EPressed)
+                    if (RopeAim && !LaunchPressed)
                     {
                         Rope.Launch(Body.Position, Aim);
                         RopeDelay = 0;
                         RopeAim = false;
-                        EPressed = true;
+                        LaunchPressed = true;
                     }
                 }
             }
@@ -471,24 +471,24 @@ namespace Unicorn.Game
             }
 
             Body.Rotation = 0;
-            // Shrink and Extend share Delay2, so the rope length changes once every 10 frames
+            // Shrink and Extend share LengthDelay, so the rope length changes once every 10 frames
             // while either trigger is held.
             if (Shrink)
             {
-                Delay2++;
-                if (Delay2 == 10)
+                LengthDelay++;
+                if (LengthDelay == 10)
                 {
                     Rope.Shrink();
-                    Delay2 = 0;
+                    LengthDelay = 0;
                 }
             }
             if (Extend)
             {
-                Delay2++;
-                if (Delay2 == 10)
+                LengthDelay++;
+                if (LengthDelay == 10)
                 {
                     Rope.Extend();
-                    Delay2 = 0;
+                    LengthDelay = 0;
                 }
             }
             // While swinging, the fire button re-launches the rope toward a new aim if the current
@@ -497,13 +497,13 @@ namespace Unicorn.Game
             {
                 if ((Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Keys.S) || GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Pressed))
                 {
-                    if (!EPressed && Rope.End(0) && RopeDelay > RopeRate && RopeAim)
+                    if (!LaunchPressed && Rope.End(0) && RopeDelay > RopeRate && RopeAim)
                     {
                         Rope.Launch(Body.Position, Aim);
                         State2();
                         RopeDelay = 0;
                         RopeAim = false;
-                        EPressed = true;
+                        LaunchPressed = true;
                     }
                 }
                 else
@@ -595,13 +595,13 @@ namespace Unicorn.Game
             {
                 if (RopeDelay > RopeRate)
                 {
-                    if (RopeAim && !EPressed)
+                    if (RopeAim && !LaunchPressed)
                     {
                         Body.IgnoreGravity = false;
                         Rope.Launch(Body.Position, Aim);
                         RopeDelay = 0;
                         RopeAim = false;
-                        EPressed = true;
+                        LaunchPressed = true;
                     }
                 }
             }
