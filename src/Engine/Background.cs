@@ -51,8 +51,8 @@ namespace Unicorn.Engine
             Offset = new Vector2(0, 0);
             // Camera position is turned into a tile coordinate; 320 and 120 shift it back to the
             // screen's left and top region.
-            float tileX = (Camera.Position.X - 320) / 64;
-            float tileY = (Camera.Position.Y - 120) / 60;
+            float tileX = (Camera.Position.X - 320) / Map.TileW2;
+            float tileY = (Camera.Position.Y - 120) / Map.TileH2;
             // Dividing by map size gives scroll progress from 0 to 1; with a 200-wide map at tile
             // 100 the backdrop moves 640 pixels left.
             Offset.X = -(tileX / Map.Data.Width) * 1280;
@@ -83,8 +83,8 @@ namespace Unicorn.Engine
         }
         public void Update()
         {
-            float tileX = (Camera.Position.X - 320) / 64;
-            float tileY = (Camera.Position.Y - 120) / 60;
+            float tileX = (Camera.Position.X - 320) / Map.TileW2;
+            float tileY = (Camera.Position.Y - 120) / Map.TileH2;
             Offset.X = -(tileX / Map.Data.Width) * 1280;
             Offset.Y = -(tileY / Map.Data.Height) * 80;
             // Drifts one pixel per update and wraps at the texture width so the two copies tile
@@ -148,8 +148,8 @@ namespace Unicorn.Engine
                     Rotation[i] = Rotation[i] - 6.28f;
             }
             Offset = new Vector2(0, 0);
-            float tileX = (Camera.Position.X - 320) / 64;
-            float tileY = (Camera.Position.Y - 120) / 60;
+            float tileX = (Camera.Position.X - 320) / Map.TileW2;
+            float tileY = (Camera.Position.Y - 120) / Map.TileH2;
             Offset.X = -(tileX / Map.Data.Width) * 1280;
             Offset.Y = -(tileY / Map.Data.Height) * 20;
         }
@@ -175,8 +175,8 @@ namespace Unicorn.Engine
         }
         public override void Update()
         {
-            float tileX = (Camera.Position.X - 320) / 64;
-            float tileY = (Camera.Position.Y - 120) / 60;
+            float tileX = (Camera.Position.X - 320) / Map.TileW2;
+            float tileY = (Camera.Position.Y - 120) / Map.TileH2;
             // Wraps the tile coordinate to keep the offset within the two drawn copies of the
             // backdrop.
             while (tileX > BG.Width)
@@ -210,8 +210,8 @@ namespace Unicorn.Engine
         }
         public override void Update()
         {
-            float tileX = (Camera.Position.X - 320) / 64;
-            float tileY = (Camera.Position.Y - 120) / 60;
+            float tileX = (Camera.Position.X - 320) / Map.TileW2;
+            float tileY = (Camera.Position.Y - 120) / Map.TileH2;
             while (tileX > BG.Width / 2)
                 tileX -= BG.Width / 2;
             Offset.X = -(tileX / Map.Data.Width) * 300;

@@ -76,15 +76,15 @@ namespace Unicorn.Engine
                             // but the images differ.
                             if (CurrentLayer != (int)DrawLayer.ForegroundSpikes)
                             {
-                                Map.TileSet.DrawTile(batch, new Vector2(1027 + Xcount * 84, Ycount * 80), TileKey);
+                                Map.TileSet.DrawTile(batch, new Vector2(1027 + Xcount * Map.TileW, Ycount * Map.TileH), TileKey);
                             }
                             else
                             {
-                                Map.TileSet3.DrawTile(batch, new Vector2(1027 + Xcount * 84, Ycount * 80), TileKey);
+                                Map.TileSet3.DrawTile(batch, new Vector2(1027 + Xcount * Map.TileW, Ycount * Map.TileH), TileKey);
                             }
                             if (TileKey == TileChoice + (PaletteOffset * 3))
                             {
-                                batch.Draw(Indicator, new Vector2(1027 + Xcount * 84, Ycount * 80), Color.White);
+                                batch.Draw(Indicator, new Vector2(1027 + Xcount * Map.TileW, Ycount * Map.TileH), Color.White);
 
                             }
                             TileKey += 1;
@@ -127,8 +127,8 @@ namespace Unicorn.Engine
                             // Converts screen coordinates to world coordinates by assuming the
                             // camera is centered on a 1280x720 screen. Cells are 64x60, so they do
                             // not match the 84x80 palette tiles.
-                            int MouseX = ((int)MousePosition.X + (int)Camera.Position.X - 640) / 64;
-                            int MouseY = ((int)MousePosition.Y + (int)Camera.Position.Y - 360) / 60;
+                            int MouseX = ((int)MousePosition.X + (int)Camera.Position.X - 640) / Map.TileW2;
+                            int MouseY = ((int)MousePosition.Y + (int)Camera.Position.Y - 360) / Map.TileH2;
                             // Row and column 0 can never be painted because of the strict > 0
                             // checks.
                             if (MouseX > 0 && MouseY > 0 && MouseX < Map.Data.Width && MouseY < Map.Data.Height)
@@ -154,7 +154,7 @@ namespace Unicorn.Engine
                             int MouseY = (int)MousePosition.Y;
                             if (MouseX >= 0)
                             {
-                                TileChoice = MouseX / 84 + ((MouseY / 80) * 3);
+                                TileChoice = MouseX / Map.TileW + ((MouseY / Map.TileH) * 3);
                             }
                         }
                     }

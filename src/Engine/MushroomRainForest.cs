@@ -44,8 +44,8 @@ namespace Unicorn.Engine
             float dX, dY;
             // Camera position shifted by 320 and 120 and scaled down, so parallax is measured from
             // the camera's start point.
-            dX = (Camera.Position.X - 320) / 64;
-            dY = (Camera.Position.Y - 120) / 60;
+            dX = (Camera.Position.X - 320) / Map.TileW2;
+            dY = (Camera.Position.Y - 120) / Map.TileH2;
 
             Offset = new Vector2(0, 0);
 

@@ -76,14 +76,14 @@ namespace Unicorn.Engine
                     Vector2 offset = new Vector2(0, 0);
 
                     if (Column == 1)
-                        offset.X += 84;
+                        offset.X += Map.TileW;
 
                     if (Column == 2)
-                        offset.X += 168;
+                        offset.X += 2 * Map.TileW;
 
                     // Makes points relative to the tile's own cell: column × 84 by row × 80. Tile
                     // 7 gives an offset of (84, 160).
-                    offset.Y += (i / 3) * 80;
+                    offset.Y += (i / 3) * Map.TileH;
 
                     Obs[i].Add(point - offset);
                 }

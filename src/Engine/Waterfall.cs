@@ -36,8 +36,8 @@ namespace Unicorn.Engine
         public void Update()
         {
             float dX, dY;
-            dX = (Camera.Position.X - 320) / 64;
-            dY = (Camera.Position.Y - 120) / 60;
+            dX = (Camera.Position.X - 320) / Map.TileW2;
+            dY = (Camera.Position.Y - 120) / Map.TileH2;
 
             while (dX > BG.Width)
                 dX -= BG.Width;

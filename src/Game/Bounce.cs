@@ -29,7 +29,7 @@ namespace Unicorn.Game
                 case 16:
                     // Only tile 16 makes a body; any other tile leaves Body null, and the lines
                     // after the switch need it.
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 20);
                     // Moves the thin 84 by 20 geom down by 40 so it sits low in the tile.
                     Position.Y += 40;

@@ -32,12 +32,12 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case 14:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);
-                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 80);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f);
+                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, Map.TileW, Map.TileH);
                 break;
                 case 49:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);
-                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 80);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f);
+                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, Map.TileW, Map.TileH);
                     // Only one spawn position is kept; a later tile 49 replaces an earlier one.
                     SpawnPosition = Position;
                 break;
@@ -55,10 +55,10 @@ namespace Unicorn.Game
         public void Update()
         {
 
-            if (Body.Position.X + 84 >= Girl.Body.Position.X &&
-                Body.Position.X <= Girl.Body.Position.X + 84 &&
-                Body.Position.Y + 80 >= Girl.Body.Position.Y &&
-                Body.Position.Y <= Girl.Body.Position.Y + 80
+            if (Body.Position.X + Map.TileW >= Girl.Body.Position.X &&
+                Body.Position.X <= Girl.Body.Position.X + Map.TileW &&
+                Body.Position.Y + Map.TileH >= Girl.Body.Position.Y &&
+                Body.Position.Y <= Girl.Body.Position.Y + Map.TileH
                 && !Used)
             {
                 Map.StartPoint = SpawnPosition;

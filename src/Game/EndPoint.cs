@@ -28,7 +28,7 @@ namespace Unicorn.Game
             {
                 // Only tile 50 makes a body; other tiles leave Body null.
                 case 50:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 20, 22);
                     // Moves the small 20 by 22 goal down by 12 within its tile.
                     Position.Y += 12;

@@ -46,7 +46,7 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case (24):
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f); //Body Size
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f); //Body Size
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 54, 10); //Collision Size    
                     Position.Y -= 10;
                     Position.X -= 10;

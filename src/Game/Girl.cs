@@ -353,7 +353,7 @@ namespace Unicorn.Game
 
             // Falling below the bottom of the map kills the character; this assumes map rows are
             // 80 units tall.
-            if (Body.Position.Y > Map.Data.Height * 80) Die();
+            if (Body.Position.Y > Map.Data.Height * Map.TileH) Die();
         }
 
         public void UpdateJump()

@@ -44,7 +44,7 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case 17:
-                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2);
+                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2);
                     this.Geom = GeomFactory.Instance.CreateRectangleGeom(sim, this.Body, 60 ,60);
 
                     Width = 60;

@@ -42,7 +42,7 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case 23:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2f);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2f);
                     // Thin 54 by 10 deck, moved up and left by 10 within the tile.
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 54, 10);
                     Position.Y -= 10;

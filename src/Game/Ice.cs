@@ -34,13 +34,13 @@ namespace Unicorn.Game
                 case 21:
                     // Tiles 21 and 44 are identical, a full 84x80 block raised by 20. Any other
                     // number leaves Geom null, and the lines after the switch throw.
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2);
-                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 80);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2);
+                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, Map.TileW, Map.TileH);
                     Position.Y -= 20;
                     break;
                 case 44:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2);
-                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 80);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2);
+                    Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, Map.TileW, Map.TileH);
                     Position.Y -= 20;
                     break;
             }
@@ -58,7 +58,7 @@ namespace Unicorn.Game
         {
 
             // Checks the girl's position, treated as a 30x30 box, against the 84x80 block.
-            if (Body.Position.X + 84 >= Girl.Body.Position.X && Body.Position.X <= Girl.Body.Position.X + 30 && Body.Position.Y + 80 >= Girl.Body.Position.Y && Body.Position.Y <= Girl.Body.Position.Y + 30)
+            if (Body.Position.X + Map.TileW >= Girl.Body.Position.X && Body.Position.X <= Girl.Body.Position.X + 30 && Body.Position.Y + Map.TileH >= Girl.Body.Position.Y && Body.Position.Y <= Girl.Body.Position.Y + 30)
             {
                 Girl.Iced = true;
             }

@@ -46,7 +46,7 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case 15:
-                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2);
+                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2);
                     this.Geom = GeomFactory.Instance.CreateRectangleGeom(sim, this.Body, 32, 66);
 
                     Width = 32;

@@ -31,10 +31,10 @@ namespace Unicorn.Game
         public void Update()
         {
             // Overlap test on positions; Unicornable is not set back when the player leaves.
-            if (position.X + 84 >= Girl.Body.Position.X &&
-                position.X <= Girl.Body.Position.X + 84 &&
-                position.Y + 80 >= Girl.Body.Position.Y &&
-                position.Y <= Girl.Body.Position.Y + 80)
+            if (position.X + Map.TileW >= Girl.Body.Position.X &&
+                position.X <= Girl.Body.Position.X + Map.TileW &&
+                position.Y + Map.TileH >= Girl.Body.Position.Y &&
+                position.Y <= Girl.Body.Position.Y + Map.TileH)
             {
                 Girl.Unicornable = false;
             }

@@ -45,7 +45,7 @@ namespace Unicorn.Game
             switch (Tile)
             {
                 case 18:
-                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 2);
+                    this.Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 2);
                     this.Geom = GeomFactory.Instance.CreateRectangleGeom(sim, this.Body, 58,45);
 
                     Width = 58;

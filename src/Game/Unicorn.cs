@@ -162,7 +162,7 @@ namespace Unicorn.Game
 
                 // Leaving the map rectangle of 84 by 80 tiles removes the creature.
                 if (Body.Position.X < 0 || Body.Position.Y < 0 ||
-                    Body.Position.X > Map.Data.Width * 84 || Body.Position.Y > Map.Data.Height * 80)
+                    Body.Position.X > Map.Data.Width * Map.TileW || Body.Position.Y > Map.Data.Height * Map.TileH)
                 {
                     Destroy();
                 }

@@ -171,8 +171,8 @@ namespace Unicorn.Game
 			// Leaving the map bounds (width times 84, height times 80) removes the unicorn.
 			if (Body.Position.X < 0 ||
 				Body.Position.Y < 0 ||
-				Body.Position.X > Map.Data.Width * 84 ||
-				Body.Position.Y > Map.Data.Height * 80)
+				Body.Position.X > Map.Data.Width * Map.TileW ||
+				Body.Position.Y > Map.Data.Height * Map.TileH)
 			{
 				Destroy();
 			}

@@ -40,34 +40,34 @@ namespace Unicorn.Game
                 case 9:
                     // The body is always 84x80, but only the 84x25 geom collides, shifted 25 up so
                     // it sits along the top of the cell.
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 25, Vector2.Zero, 0, 0);
                     Position.Y -= 25;
                     break;
                 case 10:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 20, Vector2.Zero, 0, 0);
                     Position.Y += 30;
                     break;
                 case 12:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     // A 27-wide side strip; tile 12 moves it 27 left, while tiles 13 and 32 move
                     // it 35 right.
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 27, 80, Vector2.Zero, 0, 0);
                     Position.X -= 27;
                     break;
                 case 13:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 27, 80, Vector2.Zero, 0, 0);
                     Position.X += 35;
                     break;
                 case 43:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 84, 25, Vector2.Zero, 0, 0);
                     Position.Y -= 25;
                     break;
                 case 32:
-                    Body = BodyFactory.Instance.CreateRectangleBody(sim, 84, 80, 1);
+                    Body = BodyFactory.Instance.CreateRectangleBody(sim, Map.TileW, Map.TileH, 1);
                     Geom = GeomFactory.Instance.CreateRectangleGeom(sim, Body, 27, 80, Vector2.Zero, 0, 0);
                     Position.X += 35;
                     break;
