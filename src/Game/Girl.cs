@@ -239,8 +239,8 @@ namespace Unicorn.Game
 
             // Changes of rope state decide the mode: a rope back in state 0 while swinging drops
             // to airborne, and a rope in state 2 starts the swing.
-            if (Rope.State == 0 && State == 1) State2();
-            if (Rope.State == 2 && State != 1) State1();
+            if (Rope.State == (int)Rope.RopeState.NotSpawned && State == 1) State2();
+            if (Rope.State == (int)Rope.RopeState.Attached && State != 1) State1();
 
             bool RStickAim = false;
             // Aiming is only read when the rope is off cooldown and the fire button is released;

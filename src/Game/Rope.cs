@@ -163,7 +163,7 @@ namespace Unicorn.Game
                     HookBody = BodyFactory.Instance.CreateRectangleBody(Sim, 25, 25, 1f);
                     HookGeom = GeomFactory.Instance.CreateRectangleGeom(Sim, HookBody, 25, 25);
                     HookBody.Position = pos;
-                    HookGeom.CollisionGroup = 1;
+                    HookGeom.CollisionGroup = (int)CollisionGroup.GirlGroup;
                     HookBody.IsStatic = true;
                     //Beginrope
                     State = 2;
@@ -195,7 +195,7 @@ namespace Unicorn.Game
                 // clears its velocity.
                 HookBody.IgnoreGravity = true;
                 HookBody.LinearVelocity = Vector2.Zero;
-                HookGeom.CollisionGroup = 2;
+                HookGeom.CollisionGroup = (int)CollisionGroup.Hook2Group;
                 HookGeom.Collision += onHookCollide;
                 State = 1;
 
@@ -234,14 +234,14 @@ namespace Unicorn.Game
 
             RopeGeom = new Geom[Length];
             RopeGeom[0] = GeomFactory.Instance.CreateRectangleGeom(Sim, RopeBody[0], Width, Height);
-            RopeGeom[0].CollisionGroup = 1;
+            RopeGeom[0].CollisionGroup = (int)CollisionGroup.GirlGroup;
             RopeGeom[0].Collision += onCollide;
 
 
             for (int i = 1; i < Length; i++)
             {
                 RopeGeom[i] = GeomFactory.Instance.CreateGeom(Sim,RopeBody[i], RopeGeom[0]);
-                RopeGeom[i].CollisionGroup = 1;
+                RopeGeom[i].CollisionGroup = (int)CollisionGroup.GirlGroup;
                 RopeGeom[i].Collision += onCollide;
 
             }
@@ -516,7 +516,7 @@ namespace Unicorn.Game
         public bool onCollide(Geom g1, Geom g2,ContactList contactList)
         {
         
-            if (g1.CollisionGroup == 4 || g2.CollisionGroup == 4)
+            if (g1.CollisionGroup == (int)EntityCollisionGroup.SpikeBall || g2.CollisionGroup == (int)EntityCollisionGroup.SpikeBall)
             {
                 return true;
             }

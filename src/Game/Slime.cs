@@ -90,7 +90,7 @@ namespace Unicorn.Game
         }
         public bool onCollide(Geom g1, Geom g2, ContactList contactList)
         {
-            if (g1.CollisionGroup == 2 || g2.CollisionGroup == 2)
+            if (g1.CollisionGroup == (int)EntityCollisionGroup.Rope || g2.CollisionGroup == (int)EntityCollisionGroup.Rope)
             {
                 Girl.Rope.End(1);
             }

@@ -91,7 +91,7 @@ namespace Unicorn.Game
             }
             if (touch != null)
             {
-                if (Rope.State == 2)
+                if (Rope.State == (int)Rope.RopeState.Attached)
                 {
                     // Disposes only the joint linked to the touching segment and restarts the cut
                     // timer. The disposed check keeps a joint from being disposed twice.

@@ -196,7 +196,7 @@ namespace Unicorn.Game
 		{
 			// Returning false drops the contact for geoms in groups 4 and 1, so the unicorn passes
 			// through them without stopping.
-			if (g1.CollisionGroup == 4 || g2.CollisionGroup == 4 || g1.CollisionGroup == 1 || g2.CollisionGroup == 1 )
+			if (g1.CollisionGroup == (int)EntityCollisionGroup.SpikeBall || g2.CollisionGroup == (int)EntityCollisionGroup.SpikeBall || g1.CollisionGroup == (int)CollisionGroup.GirlGroup || g2.CollisionGroup == (int)CollisionGroup.GirlGroup)
 			{
 				return false;
 			}
