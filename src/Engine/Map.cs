@@ -156,29 +156,29 @@ namespace Unicorn.Engine
         {
                 Vector2 P;
                 //Bounds on waht to draw
-                int tl = (int)Camera.VisibleArea.X - 100;
+                int left = (int)Camera.VisibleArea.X - 100;
                 // Converts the camera's top-left, less a 100-pixel margin, into a tile index; the
                 // window spans 23 columns and 15 rows past it.
-                int tu = tl / TileW2;
-                int tl2 = (int)Camera.VisibleArea.Y - 100;
-                int tu2 = tl2 / TileH2;
-                int x2 = (tu + 23);
+                int firstColumn = left / TileW2;
+                int top = (int)Camera.VisibleArea.Y - 100;
+                int firstRow = top / TileH2;
+                int lastColumn = (firstColumn + 23);
             int i;
-                int y = (tu2 + 15);
+                int lastRow = (firstRow + 15);
             int j;
                 // Clamps to zero so a camera near the left or top edge does not index negative
                 // tiles.
-                if (x2 < 0) 
-                    x2 = 0; 
-                if (tu < 0)     
-                    tu = 0;
-                if (y < 0) 
-                    y = 0; 
-                if (tu2 < 0)   
-                    tu2 = 0;
-                for (i = x2; i >= tu; i--)
+                if (lastColumn < 0) 
+                    lastColumn = 0; 
+                if (firstColumn < 0)     
+                    firstColumn = 0;
+                if (lastRow < 0) 
+                    lastRow = 0; 
+                if (firstRow < 0)   
+                    firstRow = 0;
+                for (i = lastColumn; i >= firstColumn; i--)
                 {
-                    for (j = y; j >= tu2; j--)
+                    for (j = lastRow; j >= firstRow; j--)
                     {
                         //Position of tile
                         P = new Vector2((i * TileW2), (j * TileH2));
