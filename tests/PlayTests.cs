@@ -138,7 +138,8 @@ namespace Unicorn.Tests
         static IEnumerable Ride()
         {
             SceneManager.LoadLevel(1, 1);
-            yield return 100;
+            // The aim is read once the rope is ready, 120 updates after she appears.
+            yield return 130;
             Girl.Body.Position = new Vector2(1000, 604);
             yield return 5;
             foreach (object w in KeyDown(Keys.Right)) yield return w;
